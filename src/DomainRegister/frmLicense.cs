@@ -268,7 +268,6 @@ namespace DomainRegister
             txtLicenseKey.Location = new Point(26, 285);
             txtLicenseKey.MaxLength = 30;
             txtLicenseKey.Name = "txtLicenseKey";
-            txtLicenseKey.PlaceholderText = "DC8-XXXX-XXXX-XXXX";
             txtLicenseKey.Size = new Size(610, 33);
             txtLicenseKey.TabIndex = 7;
             // 
