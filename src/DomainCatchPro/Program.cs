@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using DomainCatchPro.Core.Licensing;
 
 namespace DomainCatchPro
 {
@@ -16,34 +17,34 @@ namespace DomainCatchPro
                 // 1. Get Local Machine ID
                 if (args[0] == "--get-machine-id")
                 {
-                    Console.WriteLine(DomainCatchPro.Core.Licensing.HardwareFingerprint.GetMachineId());
+                    Console.WriteLine(HardwareFingerprint.GetMachineId());
                     return;
                 }
                 // 2. Verify License Key Signature
                 else if (args[0] == "--verify-key" && args.Length > 1)
                 {
-                    bool valid = DomainCatchPro.Core.Licensing.HardwareFingerprint.ValidateLicense(args[1], DomainCatchPro.Core.Licensing.HardwareFingerprint.GetMachineId());
+                    bool valid = HardwareFingerprint.ValidateLicense(args[1], HardwareFingerprint.GetMachineId());
                     Console.WriteLine(valid ? "VALID" : "INVALID");
                     return;
                 }
                 // 3. Activate License
                 else if (args[0] == "--activate" && args.Length > 1)
                 {
-                    bool success = DomainCatchPro.Core.Licensing.LicenseManager.Instance.Activate(args[1]);
+                    bool success = LicenseManager.Instance.Activate(args[1]);
                     Console.WriteLine(success ? "ACTIVATED" : "FAILED");
                     return;
                 }
                 // 4. Check Activation Status
                 else if (args[0] == "--status")
                 {
-                    DomainCatchPro.Core.Licensing.LicenseManager.Instance.LoadAndValidate();
-                    Console.WriteLine($"LICENSED:{DomainCatchPro.Core.Licensing.LicenseManager.Instance.IsLicensed};KEY:{DomainCatchPro.Core.Licensing.LicenseManager.Instance.CurrentKey};MID:{DomainCatchPro.Core.Licensing.LicenseManager.Instance.MachineId}");
+                    LicenseManager.Instance.LoadAndValidate();
+                    Console.WriteLine($"LICENSED:{LicenseManager.Instance.IsLicensed};KEY:{LicenseManager.Instance.CurrentKey};MID:{LicenseManager.Instance.MachineId}");
                     return;
                 }
                 // 5. Deactivate
                 else if (args[0] == "--deactivate")
                 {
-                    DomainCatchPro.Core.Licensing.LicenseManager.Instance.Deactivate();
+                    LicenseManager.Instance.Deactivate();
                     Console.WriteLine("DEACTIVATED");
                     return;
                 }
